@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+
+namespace Dratavo
+{
+    /// <summary>
+    /// Dictionary key made from several values. Use it with CustomKeyComparer, because this class
+    /// does not override Equals or GetHashCode.
+    /// </summary>
+    public sealed class CustomKey
+    {
+        static Converter<object, string> sToStringConverter = o => o.ToString();
+        private int mHashCode = 0;
+
+        public CustomKey(params object[] pArgs)
+        {
+            // For example, (5, "a") is joined to "5|a" before hashing. Every argument must be
+            // non-null, because the converter calls ToString on each one.
+            mHashCode = CalculateHash(string.Join("|", Array.ConvertAll(pArgs, sToStringConverter)));
+        }
+
+        private int CalculateHash(string pHash)
+        {
+            return pHash.GetHashCode();
+        }
+
+        public sealed class CustomKeyComparer : IEqualityComparer<CustomKey>
+        {
+            /// <summary>
+            /// Keys compare equal when their stored hashes match. The argument values themselves
+            /// are not kept.
+            /// </summary>
+            public bool Equals(CustomKey pX, CustomKey pY)
+            {
+                return pX.mHashCode == pY.mHashCode;
+            }
+
+            public int GetHashCode(CustomKey pObj)
+            {
+                return pObj.mHashCode;
+            }
+        }
+    }
+}
