@@ -208,7 +208,7 @@ namespace Dratavo
         private static string GetLogFilename()
         {
             if (sLogFilename == null)
-                return string.Format("{0}{1}.txt", sLogPath, DateTime.UtcNow.ToString("yyyy-MM-dd-HHmmss"));
+                return Path.Combine(sLogPath, string.Format("{0}.txt", DateTime.UtcNow.ToString("yyyy-MM-dd-HHmmss")));
             else
                 return Path.Combine(sLogPath, sLogFilename);
         }

@@ -20,9 +20,7 @@ namespace Dratavo
             Capacity = iSize;
             bool bRet = true;
 
-            // The short index works because the count is at most 65535; a short would overflow
-            // beyond 32767.
-            for (short i = 0; bRet && i < Capacity; ++i)
+            for (int i = 0; bRet && i < Capacity; ++i)
             {
                 Add(new T());
                 T aTemp = this[i];

@@ -110,9 +110,7 @@ namespace Dratavo
 			if (Available < 1)
 				return false;
 
-			// Convert.ToSByte throws OverflowException for bytes above 127 instead of
-			// reinterpreting them as negative.
-			pValue = Convert.ToSByte(this.mBuffer[this.mCursor++]);
+			pValue = (sbyte)this.mBuffer[this.mCursor++];
 			return true;
 		}
 
@@ -215,10 +213,12 @@ namespace Dratavo
 			if (!Read(ref len))
 				return false;
 
-			// If the length prefix was read but the text is short, the cursor has already moved
-			// past the prefix.
+			// If the text is short, the cursor goes back before the prefix, as for any failed read.
 			if (Available < len)
+			{
+				mCursor -= SIZEOF_16BIT;
 				return false;
+			}
 
 			pValue = mEncoding.GetString(mBuffer, mCursor, (int)len);
 			mCursor += len;
@@ -265,8 +265,7 @@ namespace Dratavo
 			if (!Prepare(len))
 				return false;
 
-			// Convert.ToByte throws for negative values, so only 0..127 can be written here.
-			this.mBuffer[mLength++] = Convert.ToByte(pValue);
+			this.mBuffer[mLength++] = (byte)pValue;
 			return true;
 		}
 
@@ -460,7 +459,7 @@ namespace Dratavo
 			{
 				try
 				{
-					fs.Write(mBuffer, 0, mBuffer.Length - 1);
+					fs.Write(mBuffer, 0, mLength);
 				}
 				catch (Exception)
 				{

@@ -38,8 +38,8 @@ namespace Dratavo.Hearth.Common
                 var deck = archetype.Cards;
                 foreach (var archetypeList in deck)
                 {
-                    // Except yields the distinct template cards the opponent has not played.
-                    var cardDifference = archetypeList.Except(cards);
+                    // The template cards the opponent has not played, each repeat counted.
+                    var cardDifference = archetypeList.Where(c => !cards.Contains(c));
                     // Each inner card list gets its own entry under the archetype's ID, so an
                     // archetype with several lists competes through each of them. An empty list
                     // divides by zero and throws.
