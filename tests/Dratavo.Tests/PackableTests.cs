@@ -52,8 +52,9 @@ namespace Dratavo.Tests
             var p = new Package(Encoding.UTF8);
             p.Write((ushort)3);
             p.Write(1);
-            Assert.False(new PackableList<Item>().Read(new Package(Encoding.UTF8, p.InnerBuffer.Take(p.Length).ToArray())));
-            Assert.False(new PackableArray<Item>(3).Read(new Package(Encoding.UTF8, p.InnerBuffer.Take(p.Length).ToArray())));
+            var oneOfThree = p.InnerBuffer.Take(p.Length).ToArray();
+            Assert.False(new PackableList<Item>().Read(new Package(Encoding.UTF8, oneOfThree)));
+            Assert.False(new PackableArray<Item>(3).Read(new Package(Encoding.UTF8, oneOfThree)));
             Assert.False(new PackableStringList().Read(new Package(Encoding.UTF8, new byte[] { 2, 0, 1, 0, 65 })));
             Assert.False(new PackableUInt16List().Read(new Package(Encoding.UTF8, new byte[] { 2, 0, 1, 0 })));
             Assert.False(new PackableUInt16List().Read(new Package(Encoding.UTF8, new byte[] { 2 })));
