@@ -203,46 +203,99 @@ namespace SqlServer
 		void CreateTable(string pName, string pColumns)
 		{
 			var table = new Table { Name = SplitName(pName) };
+			var keys = new List<string>();
 			// Commas inside parentheses, as in decimal(10,2), do not separate columns.
 			foreach (var definition in Regex.Split(pColumns, @",(?![^(]*\))"))
 			{
-				var match = Regex.Match(definition, @"^\s*(" + PART + @")\s+(\w+)(?:\s*\(\s*(\d+)\s*\))?(.*)$", OPTIONS);
+				// A table-level key, [CONSTRAINT name] PRIMARY KEY (a, b), names its columns.
+				var key = Regex.Match(definition, @"^\s*(?:CONSTRAINT\s+" + PART + @"\s+)?PRIMARY\s+KEY\s*\((.*)\)\s*$", OPTIONS);
+				if (key.Success)
+				{
+					keys.AddRange(key.Groups[1].Value.Split(',').Select(part => Unbracket(Regex.Match(part, PART).Value)));
+					continue;
+				}
+				var match = Regex.Match(definition, @"^\s*(" + PART + @")\s+(\w+)(?:\s*\(\s*(\d+|max)\s*(?:,\s*(\d+)\s*)?\))?(.*)$", OPTIONS);
 				if (!match.Success)
 					throw new FormatException("Incorrect column definition '" + definition.Trim() + "'.");
-				var rest = match.Groups[4].Value;
+				var rest = match.Groups[5].Value;
 				var column = new Column
 				{
 					Name = Unbracket(match.Groups[1].Value),
-					TypeInfo = TypeInfo(match.Groups[2].Value, match.Groups[3].Value),
+					TypeInfo = TypeInfo(match.Groups[2].Value, match.Groups[3].Value, match.Groups[4].Value),
 					Key = Regex.IsMatch(rest, @"\bPRIMARY\s+KEY\b", OPTIONS),
 				};
 				column.Nullable = !column.Key && !Regex.IsMatch(rest, @"\bNOT\s+NULL\b", OPTIONS);
 				table.Columns.Add(column);
 			}
+			// As on a real server, the columns of a key are not null.
+			foreach (var name in keys)
+			{
+				var column = table.Columns.First(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
+				column.Key = true;
+				column.Nullable = false;
+			}
 			lock (mTables)
 				mTables[Key(table.Name)] = table;
 		}
 
-		static byte[] TypeInfo(string pType, string pLength)
+		static byte[] TypeInfo(string pType, string pLength, string pScale)
 		{
+			// The length of a sized type; (max) is sent as 0xFFFF, and no length is 1.
+			int length = pLength.Length == 0 ? 1 : pLength.Equals("max", StringComparison.OrdinalIgnoreCase) ? 0xFFFF : int.Parse(pLength);
+			bool max = length == 0xFFFF;
 			switch (pType.ToLowerInvariant())
 			{
+				case "tinyint":
+					return new byte[] { 0x26, 1 };
+				case "smallint":
+					return new byte[] { 0x26, 2 };
 				case "int":
 					return new byte[] { 0x26, 4 };
 				case "bigint":
 					return new byte[] { 0x26, 8 };
 				case "bit":
 					return new byte[] { 0x68, 1 };
+				case "real":
+					return new byte[] { 0x6D, 4 };
 				case "float":
 					return new byte[] { 0x6D, 8 };
+				case "money":
+					return new byte[] { 0x6E, 8 };
+				case "date":
+					return new byte[] { 0x28 };
 				case "datetime":
 					return new byte[] { 0x6F, 8 };
+				case "datetime2":
+					return new byte[] { 0x2A, (byte)(pLength.Length == 0 ? 7 : length) };
+				case "uniqueidentifier":
+					return new byte[] { 0x24, 16 };
+				case "decimal":
+				case "numeric":
+					// Precision and scale as given, (18,0) when not; the size in bytes follows the precision.
+					int precision = pLength.Length == 0 ? 18 : int.Parse(pLength);
+					int size = precision <= 9 ? 5 : precision <= 19 ? 9 : precision <= 28 ? 13 : 17;
+					return new byte[] { (byte)(pType.ToLowerInvariant() == "decimal" ? 0x6A : 0x6C), (byte)size, (byte)precision, (byte)(pScale.Length == 0 ? 0 : int.Parse(pScale)) };
+				case "varchar":
+					return Sized(0xA7, length, true);
+				case "char" when !max:
+					return Sized(0xAF, length, true);
 				case "nvarchar":
-					// The length in bytes, then the collation: LCID 0x0409, sort id 52.
-					int bytes = (pLength.Length == 0 ? 1 : int.Parse(pLength)) * 2;
-					return new byte[] { 0xE7, (byte)bytes, (byte)(bytes >> 8), 0x09, 0x04, 0xD0, 0x00, 0x34 };
+					return Sized(0xE7, max ? length : length * 2, true);
+				case "nchar" when !max:
+					return Sized(0xEF, length * 2, true);
+				case "varbinary":
+					return Sized(0xA5, length, false);
 			}
 			throw new NotSupportedException("Column type " + pType + " is not supported.");
+		}
+
+		/// <summary>
+		/// A sized type's info: its length in bytes, then, for text, the collation LCID 0x0409, sort id 52.
+		/// </summary>
+		static byte[] Sized(byte pType, int pBytes, bool pText)
+		{
+			var info = new byte[] { pType, (byte)pBytes, (byte)(pBytes >> 8), 0x09, 0x04, 0xD0, 0x00, 0x34 };
+			return pText ? info : info.Take(3).ToArray();
 		}
 
 		/// <summary>
