@@ -222,9 +222,10 @@ namespace SqlServer
 				{
 					Name = Unbracket(match.Groups[1].Value),
 					TypeInfo = TypeInfo(match.Groups[2].Value, match.Groups[3].Value, match.Groups[4].Value),
-					Key = Regex.IsMatch(rest, @"\bPRIMARY\s+KEY\b", OPTIONS),
+					Nullable = !Regex.IsMatch(rest, @"\bNOT\s+NULL\b", OPTIONS),
 				};
-				column.Nullable = !column.Key && !Regex.IsMatch(rest, @"\bNOT\s+NULL\b", OPTIONS);
+				if (Regex.IsMatch(rest, @"\bPRIMARY\s+KEY\b", OPTIONS))
+					keys.Add(column.Name);
 				table.Columns.Add(column);
 			}
 			// As on a real server, the columns of a key are not null.
@@ -243,7 +244,8 @@ namespace SqlServer
 			// The length of a sized type; (max) is sent as 0xFFFF, and no length is 1.
 			int length = pLength.Length == 0 ? 1 : pLength.Equals("max", StringComparison.OrdinalIgnoreCase) ? 0xFFFF : int.Parse(pLength);
 			bool max = length == 0xFFFF;
-			switch (pType.ToLowerInvariant())
+			string type = pType.ToLowerInvariant();
+			switch (type)
 			{
 				case "tinyint":
 					return new byte[] { 0x26, 1 };
@@ -274,7 +276,7 @@ namespace SqlServer
 					// Precision and scale as given, (18,0) when not; the size in bytes follows the precision.
 					int precision = pLength.Length == 0 ? 18 : int.Parse(pLength);
 					int size = precision <= 9 ? 5 : precision <= 19 ? 9 : precision <= 28 ? 13 : 17;
-					return new byte[] { (byte)(pType.ToLowerInvariant() == "decimal" ? 0x6A : 0x6C), (byte)size, (byte)precision, (byte)(pScale.Length == 0 ? 0 : int.Parse(pScale)) };
+					return new byte[] { (byte)(type == "decimal" ? 0x6A : 0x6C), (byte)size, (byte)precision, (byte)(pScale.Length == 0 ? 0 : int.Parse(pScale)) };
 				case "varchar":
 					return Sized(0xA7, length, true);
 				case "char" when !max:

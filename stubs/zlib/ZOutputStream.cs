@@ -24,7 +24,6 @@ namespace zlib
 
 		public ZOutputStream(Stream pOut, int pLevel)
 		{
-			this.mOut = pOut;
 			var level = pLevel == 0 ? CompressionLevel.NoCompression
 				: pLevel >= 1 && pLevel <= 5 ? CompressionLevel.Fastest
 				: pLevel == 9 ? CompressionLevel.SmallestSize
