@@ -11,12 +11,14 @@ namespace Dratavo
     {
         static Converter<object, string> sToStringConverter = o => o.ToString();
         private int mHashCode = 0;
+        private string mKey = null;
 
         public CustomKey(params object[] pArgs)
         {
             // For example, (5, "a") is joined to "5|a" before hashing. Every argument must be
             // non-null, because the converter calls ToString on each one.
-            mHashCode = CalculateHash(string.Join("|", Array.ConvertAll(pArgs, sToStringConverter)));
+            mKey = string.Join("|", Array.ConvertAll(pArgs, sToStringConverter));
+            mHashCode = CalculateHash(mKey);
         }
 
         private int CalculateHash(string pHash)
@@ -27,12 +29,11 @@ namespace Dratavo
         public sealed class CustomKeyComparer : IEqualityComparer<CustomKey>
         {
             /// <summary>
-            /// Keys compare equal when their stored hashes match. The argument values themselves
-            /// are not kept.
+            /// Keys compare equal when their joined strings match; the hash only speeds the lookup.
             /// </summary>
             public bool Equals(CustomKey pX, CustomKey pY)
             {
-                return pX.mHashCode == pY.mHashCode;
+                return pX.mKey == pY.mKey;
             }
 
             public int GetHashCode(CustomKey pObj)

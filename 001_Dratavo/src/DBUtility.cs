@@ -17,7 +17,7 @@ namespace Dratavo
             for (int i = 0; i < nameParts.Length; ++i)
                 nameParts[i] = "[" + nameParts[i].Trim('[', ']').Replace("]", "]]") + "]";
 
-            SqlCommand cmd = pConn.CreateCommand();
+            using SqlCommand cmd = pConn.CreateCommand();
             cmd.CommandText = "SELECT TOP 1 * FROM " + string.Join(".", nameParts) + " with(nolock)";
 
             // SchemaOnly with KeyInfo returns column and key metadata without reading rows.

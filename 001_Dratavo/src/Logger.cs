@@ -63,6 +63,7 @@ namespace Dratavo
         private static int sAutoGrowBytes = 100000;
         private static bool sAutoTruncateFile = false;
         private static int sAutoTruncateBytes = 100000;
+        private static bool sGrowing = false;
 
         public static string LogFileFullPath
         {
@@ -215,7 +216,8 @@ namespace Dratavo
 
         private static void GrowLogFile()
         {
-            if (!sAutoGrowLogFile)
+            // The new file's "Log Opened" line comes back here while it is being made.
+            if (!sAutoGrowLogFile || sGrowing)
                 return;
 
             FileInfo info = null;
@@ -227,7 +229,15 @@ namespace Dratavo
             // each start a new file.
             if (info.Length >= sAutoGrowBytes)
             {
-                CreateNewLogFile();
+                sGrowing = true;
+                try
+                {
+                    CreateNewLogFile();
+                }
+                finally
+                {
+                    sGrowing = false;
+                }
             }
         }
     }

@@ -446,8 +446,8 @@ namespace Dratavo
 
 			// update internal buffer
 			this.mCursor = 0;
-			// mLength is taken from the declared size, not from what zlib produced.
-			this.mLength = len;
+			// mLength is the declared size, or what zlib produced if that is less.
+			this.mLength = Math.Min(len, this.mBuffer.Length);
 
 			return true;
 		}

@@ -65,9 +65,8 @@ namespace Dratavo.Hearth.Common
                 if (best2.Value > 0.3M && sortedMatches.Count() > 1)
                 {
                     var best3 = sortedMatches.First();
-                    // If the top two shares are equal, 0 is returned, even when both entries carry
-                    // the same archetype ID.
-                    if (best3.Value == sortedMatches.Skip(1).First().Value)
+                    // If another archetype ties with the top share, 0 is returned.
+                    if (sortedMatches.Skip(1).Any(m => m.Value == best3.Value && m.Key != best3.Key))
                         return result;
                 }
 

@@ -17,6 +17,8 @@ namespace Dratavo.Tests
         {
             var decks = new[] { Deck(1, new[] { "a", "b", "c", "d" }), Deck(2, new[] { "x", "y" }, new[] { "a", "z", "q" }) };
             Assert.Equal(1, Archetypes.GetArchetypeValue(new[] { "a", "b", "c" }, decks));
+            // Two lists of one archetype that tie at the top still name that archetype.
+            Assert.Equal(2, Archetypes.GetArchetypeValue(new[] { "x", "z" }, new[] { Deck(1, new[] { "x", "q" }), Deck(2, new[] { "x", "z" }, new[] { "z", "x" }) }));
         }
 
         [Fact]

@@ -77,6 +77,7 @@ namespace Dratavo.Tests
         public void NumbersAndStringsFormat()
         {
             Assert.Equal(16909060L, IPAddress.Parse("1.2.3.4").ToInt64());
+            Assert.Throws<ArgumentException>(() => IPAddress.Parse("2001:db8::1").ToInt64());
             Assert.Equal("123/456", 123456.ToModPath());
             Assert.Equal("a-1", "{0}-{1}".FormatWith("a", 1));
             Assert.Equal(1234.5, "EUR 1.234,5".ParseDouble(new CultureInfo("de-DE")));

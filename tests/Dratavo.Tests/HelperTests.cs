@@ -18,6 +18,20 @@ namespace Dratavo.Tests
             map[new CustomKey(5, "a")] = "five";
             Assert.Equal("five", map[new CustomKey(5, "a")]);
             Assert.False(map.ContainsKey(new CustomKey(5, "b")));
+
+            // Among many keys some share a hash; they are still different keys.
+            var comparer = new CustomKey.CustomKeyComparer();
+            var byHash = new Dictionary<int, CustomKey>();
+            for (int i = 0; ; ++i)
+            {
+                var key = new CustomKey(i);
+                if (byHash.TryGetValue(comparer.GetHashCode(key), out var other))
+                {
+                    Assert.False(comparer.Equals(key, other));
+                    break;
+                }
+                byHash[comparer.GetHashCode(key)] = key;
+            }
         }
 
         [Fact]

@@ -68,6 +68,14 @@ namespace Dratavo.Tests
             var contents = Logger.GetContents();
             Assert.DoesNotContain("xxx", contents);
             Assert.EndsWith("] after" + Environment.NewLine, contents);
+
+            // A file too small to truncate is reopened once and then written to.
+            Logger.SetAutoTruncateMegabytes = 2;
+            File.AppendAllText(Logger.LogFileFullPath, new string('x', 1024 * 1024 + 1));
+            Logger.Log(ELogLevel.Info, null, "kept");
+            contents = Logger.GetContents();
+            Assert.Contains("xxx", contents);
+            Assert.EndsWith("] kept" + Environment.NewLine, contents);
         }
     }
 }
