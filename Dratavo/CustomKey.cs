@@ -21,9 +21,9 @@ namespace Dratavo
             mHashCode = CalculateHash(mKey);
         }
 
-        private int CalculateHash(string pHash)
+        private int CalculateHash(string pKey)
         {
-            return pHash.GetHashCode();
+            return pKey.GetHashCode();
         }
 
         public sealed class CustomKeyComparer : IEqualityComparer<CustomKey>

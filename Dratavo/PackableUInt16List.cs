@@ -23,11 +23,11 @@ namespace Dratavo
             Capacity = iSize;
             bool bRet = true;
 
-            UInt16 aStr = 0;
+            UInt16 aValue = 0;
             for (int i = 0; bRet && i < Capacity; ++i)
             {
-                if ((bRet = pBuf.Read(ref aStr)) == true)
-                    this.Add(aStr);
+                if ((bRet = pBuf.Read(ref aValue)) == true)
+                    this.Add(aValue);
             }
 
             return bRet;

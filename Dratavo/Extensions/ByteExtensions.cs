@@ -27,9 +27,9 @@ namespace Dratavo.Extensions
         {
             SHA1Managed sha1Hasher = new SHA1Managed();
 
-            byte[] passwordBytes = sha1Hasher.ComputeHash(value);
+            byte[] hashBytes = sha1Hasher.ComputeHash(value);
 
-            return BitConverter.ToString(passwordBytes).Replace("-", "").ToLower();
+            return BitConverter.ToString(hashBytes).Replace("-", "").ToLower();
         }
     }
 }
