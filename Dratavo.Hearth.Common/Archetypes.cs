@@ -61,16 +61,14 @@ namespace Dratavo.Hearth.Common
                 if (best1.Value <= 0.3M)
                     return result;
 
-                var best2 = sortedMatches.First();
-                if (best2.Value > 0.3M && sortedMatches.Count() > 1)
+                if (sortedMatches.Count() > 1)
                 {
-                    var best3 = sortedMatches.First();
                     // If another archetype ties with the top share, 0 is returned.
-                    if (sortedMatches.Skip(1).Any(m => m.Value == best3.Value && m.Key != best3.Key))
+                    if (sortedMatches.Skip(1).Any(m => m.Value == best1.Value && m.Key != best1.Key))
                         return result;
                 }
 
-                result = sortedMatches.First().Key;
+                result = best1.Key;
             }
 
             return result;

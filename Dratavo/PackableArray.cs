@@ -25,9 +25,7 @@ namespace Dratavo
             for (int i = 0; bRet && i < Capacity; ++i)
             {
                 this.Add(new T());
-                T aTemp = this[i];
-
-                bRet = aTemp.Read(pBuf);
+                bRet = this[i].Read(pBuf);
             }
 
             return bRet;

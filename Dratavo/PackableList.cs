@@ -23,9 +23,7 @@ namespace Dratavo
             for (int i = 0; bRet && i < Capacity; ++i)
             {
                 Add(new T());
-                T aTemp = this[i];
-
-                bRet = aTemp.Read(pBuf);
+                bRet = this[i].Read(pBuf);
             }
 
             return bRet;

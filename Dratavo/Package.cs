@@ -220,7 +220,7 @@ namespace Dratavo
 				return false;
 			}
 
-			pValue = mEncoding.GetString(mBuffer, mCursor, (int)len);
+			pValue = mEncoding.GetString(mBuffer, mCursor, len);
 			mCursor += len;
 
 			return true;
@@ -241,8 +241,7 @@ namespace Dratavo
 
 		public bool Write(bool pValue)
 		{
-			var len = 1;
-			if (!Prepare(len))
+			if (!Prepare(1))
 				return false;
 
 			this.mBuffer[mLength++] = Convert.ToByte(pValue);
@@ -251,8 +250,7 @@ namespace Dratavo
 
 		public bool Write(byte pValue)
 		{
-			var len = 1;
-			if (!Prepare(len))
+			if (!Prepare(1))
 				return false;
 
 			this.mBuffer[mLength++] = pValue;
@@ -261,8 +259,7 @@ namespace Dratavo
 
 		public bool Write(sbyte pValue)
 		{
-			var len = 1;
-			if (!Prepare(len))
+			if (!Prepare(1))
 				return false;
 
 			this.mBuffer[mLength++] = (byte)pValue;
